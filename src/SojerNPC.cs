@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SojerNPC : MonoBehaviour
+{
+    [SerializeField] private GameObject FightForm;
+    [SerializeField] private GameObject NPCForm;
+    [SerializeField] private DialogueManager dialogueManager;
+
+    private void Start()
+    {
+        dialogueManager.OnDialogueEnd += DialogueManager_OnDialogueEnd;
+    }
+
+    private void DialogueManager_OnDialogueEnd(int obj)
+    {
+        // Only dialogue id 0 swaps the NPC for its fight form.
+        if (obj == 0)
+        {
+            NPCForm.SetActive(false);
+            FightForm.SetActive(true);
+        }
+    }
+}
