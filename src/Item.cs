@@ -1,0 +1,11 @@
+[System.Serializable]
+public enum Item
+{
+    Farba,
+    Czaszka,
+    StalowaBuba,
+    PaznokciePawla,
+    SilnaWola,
+    SzemraneTechniki,
+    MazowszeKey
+}
