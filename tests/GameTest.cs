@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +22,9 @@ public abstract class GameTest : IDisposable
         GameData.Instance = new GameData();
         SaveData.instance = new SaveData();
         UnityEngine.Random.InitState(1);
+        typeof(OsiagnieciaPanel).GetField("Osiagniecia", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(SettingsPanel).GetProperty("MusicVolume").SetValue(null, 0.6f);
+        typeof(SettingsPanel).GetProperty("SFXVolume").SetValue(null, 1f);
     }
 
     public void Dispose()
@@ -98,4 +103,121 @@ public abstract class GameTest : IDisposable
     }
 
     protected string SavedText(string file) => File.ReadAllText(Path.Combine(dir, file));
+
+    /// <summary>The achievements panel with an entry for each name, its entries cloned from a prefab.</summary>
+    protected static OsiagnieciaPanel Achievements(params string[] names)
+    {
+        var entry = EngineHost.Prefab("Entry");
+        var check = new GameObject("Check");
+        check.transform.parent = entry.transform;
+        var mono = Add<OsiagniecieMono>(entry, "NameTekst", entry.AddComponent<TextMeshProUGUI>(),
+            "DescriptionTekst", entry.AddComponent<TextMeshProUGUI>(), "CheckMark", check);
+        var list = names.Select(n => new OsiagnieciaPanel.Osiagniecie { name = n, description = n + "!" }).ToList();
+        return Make<OsiagnieciaPanel>("osiagnieciaBase", list, "OsiagnieciePrefab", mono, "Panel", new GameObject("Panel"),
+            "UkonczonoTekst", Make<TextMeshProUGUI>(), "StronyTekst", Make<TextMeshProUGUI>(), "OsiagnieciaContainer", new GameObject("Container").transform);
+    }
+
+    protected static bool Done(string name) => SaveData.instance.DoneAchievements.Contains(name);
+
+    /// <summary>The shared dialogue box, with three option slots.</summary>
+    protected static DialogueField DialogueUI()
+    {
+        var go = Obj("DialogueField");
+        var field = Add<DialogueField>(go, "SpeekerNameText", Make<TextMeshProUGUI>(), "Text", Make<TextMeshProUGUI>(), "OptionText", Make<TextMeshProUGUI>(),
+            "OptionsTextList", new List<TextMeshProUGUI> { Make<TextMeshProUGUI>(), Make<TextMeshProUGUI>(), Make<TextMeshProUGUI>() });
+        go.SetActive(true);
+        return field;
+    }
+
+    protected static Dialogue Say(int id, params string[] lines) =>
+        new Dialogue { id = id, Content = lines.Select(l => new DialogueLog { SpeekerName = "Ktos", Content = l }).ToList() };
+
+    /// <summary>A dialogue of one option line offering the given keys.</summary>
+    protected static Dialogue Ask(int id, params string[] keys) => new Dialogue
+    {
+        id = id,
+        Content = new List<DialogueLog> { new DialogueLog { SpeekerName = "Ktos", Content = "?", Options = new DialogueOptions
+            { OptionText = "?", Options = keys.Select(k => new DialogueOption { OptionText = k.ToLower(), OptionKey = k }).ToList() } } }
+    };
+
+    /// <summary>A DialogueManager on the object, with its dialogues and a hidden interact prompt.</summary>
+    protected static DialogueManager Talker(GameObject go, params Dialogue[] dialogues)
+    {
+        var prompt = new GameObject("Prompt");
+        prompt.SetActive(false);
+        return Add<DialogueManager>(go, "dialogueList", dialogues.ToList(), "InteractButton", prompt);
+    }
+
+    /// <summary>Plays the running dialogue to its end as a player would, picking the given answer on option lines.</summary>
+    protected static void Finish(string answer = null)
+    {
+        var field = DialogueField.Instance;
+        for (int i = 0; i < 3000 && field.gameObject.activeSelf; i++)
+        {
+            if ((bool)Field(field, "OptionsMenu"))
+            {
+                var log = ((Dialogue)Field(field, "AcctualDialogue")).Content[(int)Field(field, "AcctualText")];
+                int want = log.Options.Options.FindIndex(o => o.OptionKey == answer);
+                while ((int)Field(field, "AcctualChossenOption") != want) Press(KeyCode.S);
+                Press(KeyCode.E);
+            }
+            else if ((bool)Field(field, "WaitingForConfrim")) Press(KeyCode.E);
+            else EngineHost.Frame();
+        }
+    }
+
+    /// <summary>The player as the Game scene holds it, standing on a floor (Y frozen) at the given place.</summary>
+    protected static GameObject Player(float x = 0, float y = 0)
+    {
+        var go = Obj("Player", tag: "Player");
+        go.transform.position = new Vector3(x, y);
+        var rb = go.AddComponent<Rigidbody2D>();
+        rb.constraints = RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation;
+        var body = go.AddComponent<BoxCollider2D>();
+        var climb = go.AddComponent<BoxCollider2D>();
+        var anim = go.AddComponent<Animator>();
+        var ground = Obj("GroundDetect", go.transform);
+        ground.AddComponent<BoxCollider2D>().isTrigger = true;
+        ground.SetActive(true);
+        var point = Obj("AtackPoint", go.transform);
+        point.transform.localPosition = new Vector3(1, 0);
+        GameObject trail = Obj("DashTrail", go.transform), charge = Obj("Charge", go.transform);
+        var movement = Add<PlayerMovment>(go, "rb", rb, "PlayerGroundDetect", Add<PlayerGroundDetect>(ground, "normalCollider", body, "climbCollider", climb),
+            "HeteroseksualizmFightPosition", new Vector2(100, 50), "LoveComeBackPosition", new Vector2(200, 0));
+        var atack = Add<PlayerAtack>(go, "atackPoint", point.transform, "atackSize", new Vector2(1, 1));
+        go.AddComponent<PlayerParry>();
+        go.AddComponent<PlayerHealth>();
+        Add<PlayerSzemraneTechniki>(go, "SlashPoint", point.transform, "SlashSize", new Vector2(1, 1), "VisualEffect", EngineHost.Prefab("SlashEffect"));
+        Add<PlayerAnimations>(go, "anim", anim, "PlayerZBuba", new RuntimeAnimatorController(), "PlayerBezBuby", new RuntimeAnimatorController(),
+            "playerMovment", movement, "PlayerAtack", atack, "ParryParticlePrefab", EngineHost.Prefab("ParryParticle").transform, "ParryParticlePoint", point.transform,
+            "DashTrial", trail, "EliminateLauraParticle", charge, "EliminateLauraBoomPrefab", EngineHost.Prefab("Boom").transform);
+        go.SetActive(true);
+        return go;
+    }
+
+    protected static Collider2D Body(GameObject go) => go.GetComponent<Collider2D>();
+
+    /// <summary>The host's contact: the named message with the other collider (or a Collision2D) sent to the object.</summary>
+    protected static void Touch(Component target, GameObject other, string message = "OnTriggerEnter2D") =>
+        target.gameObject.SendMessage(message, message.StartsWith("OnCollision") ? new Collision2D(Body(other)) : (object)Body(other));
+
+    protected static CameraController CameraRig()
+    {
+        var go = Obj("Camera");
+        go.AddComponent<Camera>();
+        var cam = go.AddComponent<CameraController>();
+        go.SetActive(true);
+        return cam;
+    }
+
+    /// <summary>A room: a BoxArea over the given box, registered with the camera at its Start.</summary>
+    protected static BoxArea Room(float x, float y, float width, float height, bool save = true)
+    {
+        var go = Obj("Room");
+        go.transform.position = new Vector3(x, y);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+        var room = Add<BoxArea>(go, "SavePositionOnEnter", save);
+        go.SetActive(true);
+        return room;
+    }
 }
