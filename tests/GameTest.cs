@@ -102,6 +102,11 @@ public abstract class GameTest : IDisposable
         Input.Release(key);
     }
 
+    /// <summary>The live objects of that name (clones keep their prefab's name).</summary>
+    protected static List<GameObject> Named(string name) => EngineHost.SceneObjects.Where(g => g.name == name).ToList();
+
+    protected static bool Flashing() => EngineHost.SceneObjects.Any(g => g.GetComponent<MonoBehaviour>()?.GetType().Name == "TakeDamageAnimationObject");
+
     protected string SavedText(string file) => File.ReadAllText(Path.Combine(dir, file));
 
     /// <summary>The achievements panel with an entry for each name, its entries cloned from a prefab.</summary>
@@ -146,6 +151,18 @@ public abstract class GameTest : IDisposable
         var prompt = new GameObject("Prompt");
         prompt.SetActive(false);
         return Add<DialogueManager>(go, "dialogueList", dialogues.ToList(), "InteractButton", prompt);
+    }
+
+    /// <summary>An item lying in the world, with its hidden prompt and pick-up particle prefab.</summary>
+    protected static PickableItem Pickable(Item item, bool main = true, float x = 0)
+    {
+        var go = Obj(item.ToString());
+        go.transform.position = new Vector3(x, 0);
+        var prompt = new GameObject("Prompt");
+        prompt.SetActive(false);
+        var pickable = Add<PickableItem>(go, "item", item, "IsMainItem", main, "InteractButton", prompt, "PickUpParticlePrefab", EngineHost.Prefab("Particle").transform);
+        go.SetActive(true);
+        return pickable;
     }
 
     /// <summary>Plays the running dialogue to its end as a player would, picking the given answer on option lines.</summary>

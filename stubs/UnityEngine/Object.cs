@@ -8,7 +8,7 @@ namespace UnityEngine
         internal bool destroyed;
         internal static readonly List<Object> pendingDestroy = new List<Object>();
 
-        public string name;
+        public virtual string name { get; set; }
 
         static bool IsNull(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b)
