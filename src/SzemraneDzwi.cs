@@ -52,6 +52,7 @@ public class SzemraneDzwi : MonoBehaviour
 
     private void OpenDoor()
     {
+        GameData.Instance.IsSzemranePomieszczenieOpen = true;
         anim.SetTrigger("Open");
     }
 
