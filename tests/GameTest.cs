@@ -107,6 +107,18 @@ public abstract class GameTest : IDisposable
 
     protected static bool Flashing() => EngineHost.SceneObjects.Any(g => g.GetComponent<MonoBehaviour>()?.GetType().Name == "TakeDamageAnimationObject");
 
+    /// <summary>The secret technique: two attacks 0.52 s apart, then a parried hit from the dealer (needs its two items).</summary>
+    protected static void SecretTechnique(GameObject dealer)
+    {
+        Press(KeyCode.Mouse0);
+        EngineHost.Run(0.52f);
+        Press(KeyCode.Mouse0);
+        Input.Press(KeyCode.Mouse1);
+        EngineHost.Frame();
+        PlayerHealth.Instance.OnTakeDamage(1, dealer);
+        Input.Release(KeyCode.Mouse1);
+    }
+
     protected string SavedText(string file) => File.ReadAllText(Path.Combine(dir, file));
 
     /// <summary>The achievements panel with an entry for each name, its entries cloned from a prefab.</summary>
