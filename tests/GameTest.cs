@@ -107,6 +107,20 @@ public abstract class GameTest : IDisposable
 
     protected static bool Flashing() => EngineHost.SceneObjects.Any(g => g.GetComponent<MonoBehaviour>()?.GetType().Name == "TakeDamageAnimationObject");
 
+    /// <summary>An inactive boss object: a body standing on a floor, a collider and an animator.</summary>
+    protected static GameObject BossObject(string name, float x, float y = 0)
+    {
+        var go = Obj(name);
+        go.transform.position = new Vector3(x, y);
+        go.AddComponent<BoxCollider2D>();
+        go.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation;
+        go.AddComponent<Animator>();
+        return go;
+    }
+
+    protected static BattleController Battle(params GameObject[] blocks) =>
+        Make<BattleController>("BossNameText", Make<TextMeshProUGUI>(), "FightBlockList", blocks.ToList());
+
     /// <summary>The secret technique: two attacks 0.52 s apart, then a parried hit from the dealer (needs its two items).</summary>
     protected static void SecretTechnique(GameObject dealer)
     {
