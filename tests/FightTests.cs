@@ -9,8 +9,10 @@ public class FightTests : GameTest
     readonly GameObject player;
     public FightTests()
     {
-        Audio("BossFightOST", "BossFightEnd", "NormalOST");
+        Audio("BossFightOST", "BossFightEnd", "NormalOST", "DawidzieOST", "IgorzeOST");
         player = Player();
+        CameraRig();
+        Room(0, 0, 100, 100);
     }
 
     static CeglanyObronca Obronca(float x)
@@ -56,6 +58,16 @@ public class FightTests : GameTest
         Assert.True(Playing("BossFightEnd"));
         EngineHost.Run(1.1f);
         Assert.True(Playing("NormalOST"));
+    }
+
+    [Theory]
+    [InlineData("Sojer", "DawidzieOST")]
+    [InlineData("Dr. Sercowgruzowski", "IgorzeOST")]
+    public void SojerAndTheDoctorHaveTheirOwnMusic(string boss, string music)
+    {
+        Battle().StartBossFight(boss, Make<HealthObject>());
+        Assert.True(Playing(music));
+        Assert.False(Playing("BossFightOST"));
     }
 
     [Fact]
