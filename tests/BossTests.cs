@@ -16,21 +16,6 @@ public class BossTests : GameTest
         Room(0, 0, 100, 100);
     }
 
-    static Transform Child(GameObject parent, string name, float x = 0, float y = 0)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = new Vector3(x, y);
-        return go.transform;
-    }
-
-    static GameObject Prefab(string name, bool collider = false)
-    {
-        var go = EngineHost.Prefab(name);
-        if (collider) go.AddComponent<BoxCollider2D>();
-        return go;
-    }
-
     (MistrzowskiCeglanyObronca, MCOAnimations) Mistrz()
     {
         var go = BossObject("Mistrz", 3);

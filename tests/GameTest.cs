@@ -121,6 +121,22 @@ public abstract class GameTest : IDisposable
     protected static BattleController Battle(params GameObject[] blocks) =>
         Make<BattleController>("BossNameText", Make<TextMeshProUGUI>(), "FightBlockList", blocks.ToList());
 
+    /// <summary>A child at a local position.</summary>
+    protected static Transform Child(GameObject parent, string name, float x = 0, float y = 0)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.transform.localPosition = new Vector3(x, y);
+        return go.transform;
+    }
+
+    protected static GameObject Prefab(string name, bool collider = false)
+    {
+        var go = EngineHost.Prefab(name);
+        if (collider) go.AddComponent<BoxCollider2D>();
+        return go;
+    }
+
     /// <summary>The secret technique: two attacks 0.52 s apart, then a parried hit from the dealer (needs its two items).</summary>
     protected static void SecretTechnique(GameObject dealer)
     {
