@@ -127,4 +127,64 @@ public class LastBossTests : GameTest
         EngineHost.Run(1.05f);
         Assert.True(open.activeSelf && !closed.activeSelf);
     }
+
+    [Fact]
+    public void TheGhostAppearsBesideThePlayerAndDropsItsReward()
+    {
+        player.transform.position = new Vector3(10, 0);
+        var go = BossObject("Duch", 0);
+        var reward = Prefab("Reward");
+        Add<PickableItem>(reward, "item", Item.MazowszeKey, "InteractButton", new GameObject(), "PickUpParticlePrefab", Prefab("P").transform);
+        var points = new[] { (1, 0), (0, 1), (-1, 0), (1, 1), (-1, 1) }.Select((p, i) => Child(go, "P" + i, p.Item1, p.Item2)).ToArray();
+        var dmz = Add<DuchMazowieckiegoZnaku>(go, "HP", 10, "PipeAtackPoint", go.transform, "PipeAtackSize", new Vector2(4, 4), "ShardSpawnPoint", points[0],
+            "AirShardSpawnPoint1", points[0], "AirShardSpawnPoint2", points[1], "AirShardSpawnPoint3", points[2], "AirShardSpawnPoint4", points[3], "AirShardSpawnPoint5", points[4],
+            "ShardPrefab", Prefab("Shard").AddComponent<ShardProjectile>(), "GroundYLevel", 0f, "BattleArena", new Box(0, Vector3.zero, new Vector3(40, 20)),
+            "VisualTransform", Child(go, "Visual"), "RewoardItemPrefab", reward.GetComponent<PickableItem>());
+        var animator = Add<DMZAnimatior>(Child(go, "Anim").gameObject, "anim", go.GetComponent<Animator>(), "dmz", dmz);
+        go.SetActive(true);
+        var anim = go.GetComponent<Animator>();
+        EngineHost.Frame();
+        animator.OnBattleCryEnd();
+        Assert.True(anim.GetBool("Hide"));
+        EngineHost.Run(5.1f);
+        var triggers = new[] { "PipeMeleAtack", "AirAtack", "JumpShardShoot", "ShardShoot" };
+        for (int i = 0; i < 12; i++)
+        {
+            int kind = (int)Field(dmz, "atack");
+            var at = dmz.transform.position;
+            float offset = System.Math.Abs(at.x - 10);
+            Assert.True(kind == 2 ? at.y == 5 && offset <= 1 : at.y == 0 && offset == (kind == 1 ? 1.5f : 3f));
+            Assert.True(kind == 2 || (dmz.transform.right.x > 0) == (at.x < 10));
+            animator.OnShowEnd();
+            Assert.True(anim.GetBool(triggers[kind - 1]));
+            animator.OnAtackEnd();
+            animator.OnHideEnd();
+        }
+        dmz.transform.position = new Vector3(8.5f, 0);
+        animator.OnPiepeHit();
+        Assert.Equal(3, PlayerHealth.Instance.GetHP());
+
+        animator.ShowShard();
+        var shard = Named("Shard").Single().transform;
+        dmz.transform.position = new Vector3(0, 0);
+        Assert.Equal(dmz.transform.right.x, shard.position.x, 3);
+        animator.LunchShard();
+        animator.ShowAirShards();
+        var air = Named("Shard").Skip(1).ToList();
+        Assert.All(air, s => Assert.True(Vector3.Dot(s.transform.right, s.transform.position) > 0.5f));
+        animator.LunchAirShards();
+        EngineHost.Run(0.5f);
+        Assert.True(shard.position.x > 2 || shard.position.x < 0);
+        Assert.All(air, s => Assert.True(s.transform.position.magnitude > 2));
+
+        EngineHost.Run(17);
+        animator.OnAtackEnd();
+        animator.OnHideEnd();
+        Assert.True((bool)Field(dmz, "CoolOffActive"));
+        Assert.Equal((0f, 3f), (dmz.transform.position.y, System.Math.Abs(dmz.transform.position.x - 10)));
+
+        dmz.OnTakeDamage(10, player);
+        Assert.Single(Named("Reward"));
+        Assert.True(GameData.Instance.MazowieckiZnakDefeated && GameData.Instance.BrokenMur1 && Done("Ksenofobia"));
+    }
 }

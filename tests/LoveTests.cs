@@ -12,6 +12,7 @@ public class LoveTests : GameTest
         player = Player();
         DialogueUI();
         CameraRig();
+        Room(0, 0, 100, 100);
         Battle();
     }
 
@@ -60,7 +61,6 @@ public class LoveTests : GameTest
     [Fact]
     public void HeteroseksualizmFightsWithBothForms()
     {
-        Room(0, 0, 100, 100);
         var boy = Prefab("Boy", true);
         boy.transform.rotation = Quaternion.Euler(0, 180, 0);
         var line = Prefab("Line");
