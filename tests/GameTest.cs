@@ -137,6 +137,20 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>A target where the boss stands: the slash takes 1 HP from it and dashes the boss about 2 units along its facing.</summary>
+    protected static HealthObject SlashAndDash(Component boss, Action slash)
+    {
+        var target = Make<HealthObject>("HP", 50);
+        target.gameObject.AddComponent<BoxCollider2D>();
+        target.transform.position = boss.transform.position;
+        float x = boss.transform.position.x;
+        slash();
+        EngineHost.Run(0.6f);
+        Assert.Equal(49, target.GetHP());
+        Assert.InRange(Math.Abs(boss.transform.position.x - x), 1.8f, 2.2f);
+        return target;
+    }
+
     /// <summary>The secret technique: two attacks 0.52 s apart, then a parried hit from the dealer (needs its two items).</summary>
     protected static void SecretTechnique(GameObject dealer)
     {

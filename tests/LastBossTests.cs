@@ -111,14 +111,7 @@ public class LastBossTests : GameTest
         }
         Assert.Equal(4, seen.Count);
 
-        var target = Make<HealthObject>("HP", 5);
-        target.gameObject.AddComponent<BoxCollider2D>();
-        target.transform.position = fighter.transform.position;
-        float x = fighter.transform.position.x;
-        sojer.OnSlash();
-        EngineHost.Run(0.6f);
-        Assert.Equal(4, target.GetHP());
-        Assert.InRange(System.Math.Abs(fighter.transform.position.x - x), 1.8f, 2.2f);
+        SlashAndDash(sojer, sojer.OnSlash);
 
         sojer.OnTakeDamage(10, player);
         Assert.True(GameData.Instance.SojerDefeated);

@@ -90,13 +90,7 @@ public class LoveTests : GameTest
         EngineHost.Run(3.4f);
         Assert.Single(Named("Boy"));
 
-        var target = Make<HealthObject>("HP", 50);
-        target.gameObject.AddComponent<BoxCollider2D>();
-        target.transform.position = boss.transform.position;
-        float x = boss.transform.position.x;
-        boss.OnSlash();
-        EngineHost.Run(0.6f);
-        Assert.InRange(System.Math.Abs(boss.transform.position.x - x), 1.8f, 2.2f);
+        var target = SlashAndDash(boss, boss.OnSlash);
         target.transform.position = boss.transform.position;
         boss.OnLaser();
         EngineHost.Frames(3);
@@ -104,7 +98,7 @@ public class LoveTests : GameTest
         EngineHost.Frames(3);
         boss.OnAura();
         boss.OnThrowBoobs();
-        Assert.Equal(50 - 1 - 4 - 1, target.GetHP());
+        Assert.Equal(49 - 4 - 1, target.GetHP());
         Assert.Single(Named("Boobs"));
 
         var anim = boss.GetComponent<Animator>();
