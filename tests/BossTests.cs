@@ -172,7 +172,7 @@ public class BossTests : GameTest
         high.transform.position = new Vector3(5, 5);
         var flying = Object.Instantiate(prefab);
         flying.transform.position = new Vector3(9, 1);
-        flying.transform.right = Vector3.left;
+        flying.transform.right = new Vector3(-1, 0);
         WieraCoin.inflacja();
         var coins = Named("Coin");
         Assert.Equal(4, coins.Count);

@@ -17,12 +17,12 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         public RigidbodyConstraints2D constraints;
 
+        /// <summary>The mass is 1: an impulse adds the force, a force adds force * fixedDeltaTime.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         /// <summary>One physics step: gravity, then movement on each axis that isn't frozen.</summary>
@@ -128,7 +128,7 @@ namespace UnityEngine
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
-            All().Where(c => Vector2.Distance(c.Bounds.Clamp(point), point) <= radius).ToArray();
+            All().Where(c => (c.Bounds.Clamp(point) - point).magnitude <= radius).ToArray();
 
         /// <summary>Hits along the ray, nearest first.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)

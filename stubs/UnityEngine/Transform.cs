@@ -78,8 +78,6 @@ namespace UnityEngine
             this.rotation = rotation;
         }
 
-        public int childCount => children.Count;
-
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
     }
 }
