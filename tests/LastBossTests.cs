@@ -164,7 +164,7 @@ public class LastBossTests : GameTest
         animator.LunchShard();
         animator.ShowAirShards();
         var air = Named("Shard").Skip(1).ToList();
-        Assert.All(air, s => Assert.True(Vector3.Dot(s.transform.right, s.transform.position) > 0.5f));
+        Assert.All(air, s => Assert.True((s.transform.right - s.transform.position.normalized).magnitude < 0.1f));
         animator.LunchAirShards();
         EngineHost.Run(0.5f);
         Assert.True(shard.position.x > 2 || shard.position.x < 0);

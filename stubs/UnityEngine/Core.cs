@@ -63,7 +63,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogException(Exception e) => Console.Error.WriteLine(e);
+        internal static void LogException(Exception e) => Console.Error.WriteLine(e);
     }
 
     [AttributeUsage(AttributeTargets.Field)]

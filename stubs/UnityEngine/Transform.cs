@@ -20,7 +20,7 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public void SetParent(Transform value)
+        internal void SetParent(Transform value)
         {
             Vector3 pos = position;
             Quaternion rot = rotation;
@@ -31,7 +31,7 @@ namespace UnityEngine
             rotation = rot;
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
+        internal Transform root => parentTransform == null ? this : parentTransform.root;
 
         public Vector3 lossyScale
         {
