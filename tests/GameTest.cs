@@ -151,11 +151,11 @@ public abstract class GameTest : IDisposable
         return target;
     }
 
-    /// <summary>The secret technique: two attacks 0.52 s apart, then a parried hit from the dealer (needs its two items).</summary>
-    protected static void SecretTechnique(GameObject dealer)
+    /// <summary>The secret technique: two attacks 0.52 s (or the gap) apart, then a parried hit from the dealer (needs its two items).</summary>
+    protected static void SecretTechnique(GameObject dealer, float gap = 0.52f)
     {
         Press(KeyCode.Mouse0);
-        EngineHost.Run(0.52f);
+        EngineHost.Run(gap);
         Press(KeyCode.Mouse0);
         Input.Press(KeyCode.Mouse1);
         EngineHost.Frame();

@@ -277,12 +277,7 @@ public class PlayerTests : GameTest
         int events = 0;
         System.Action count = () => events++;
         PlayerSzemraneTechniki.OnSzemraneTechnikiAtack += count;
-        Press(KeyCode.Mouse0);
-        EngineHost.Run(gap);
-        Press(KeyCode.Mouse0);
-        Input.Press(KeyCode.Mouse1);
-        EngineHost.Frame();
-        Health.OnTakeDamage(1, target.gameObject);
+        SecretTechnique(target.gameObject, gap);
         PlayerSzemraneTechniki.OnSzemraneTechnikiAtack -= count;
 
         Assert.Equal(slashes ? 70 : 80, target.GetHP());
