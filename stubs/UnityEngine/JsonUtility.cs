@@ -20,7 +20,6 @@ namespace UnityEngine
                 case bool b: return JsonValue.Create(b);
                 case Enum e: return JsonValue.Create(Convert.ToInt32(e));
                 case float f: return JsonValue.Create(f);
-                case double d: return JsonValue.Create(d);
                 case int i: return JsonValue.Create(i);
                 case IList list:
                     var array = new JsonArray();
@@ -40,15 +39,11 @@ namespace UnityEngine
             if (type == typeof(bool)) return node.GetValue<bool>();
             if (type.IsEnum) return Enum.ToObject(type, node.GetValue<int>());
             if (type.IsPrimitive) return Convert.ChangeType(node.GetValue<double>(), type);
-            if (type.IsArray || typeof(IList).IsAssignableFrom(type))
+            if (typeof(IList).IsAssignableFrom(type))
             {
-                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(element));
-                foreach (var item in node.AsArray()) items.Add(Read(element, item));
-                if (!type.IsArray) return items;
-                var result = Array.CreateInstance(element, items.Count);
-                items.CopyTo(result, 0);
-                return result;
+                var items = (IList)Activator.CreateInstance(type);
+                foreach (var item in node.AsArray()) items.Add(Read(type.GetGenericArguments()[0], item));
+                return items;
             }
             object obj = Activator.CreateInstance(type, true);
             var fields = node.AsObject();
