@@ -140,7 +140,8 @@ public class BossTests : GameTest
 
         Random.InitState(Enumerable.Range(0, 99).First(seed => { Random.InitState(seed); return Random.Range(1, 4) == 1; }));
         var rb = wiera.GetComponent<Rigidbody2D>();
-        while (rb.velocity.y <= 0) EngineHost.Frame();
+        for (int i = 0; i < 600 && rb.velocity.y <= 0; i++) EngineHost.Frame();
+        Assert.Equal(-10f, rb.velocity.x, 3);
         rb.constraints = RigidbodyConstraints2D.FreezeRotation;
         EngineHost.Run(0.3f);
         Assert.True(wiera.transform.position.y > 1);

@@ -58,6 +58,11 @@ public class FightTests : GameTest
         Assert.True(Playing("BossFightEnd"));
         EngineHost.Run(1.1f);
         Assert.True(Playing("NormalOST"));
+
+        battle.StartBossFight("Sojer", Make<HealthObject>());
+        Assert.All(blocks, b => Assert.True(b.activeSelf && b.GetComponent<BoxCollider2D>().isTrigger));
+        Touch(blocks[1].GetComponent<FightBlock>(), player, "OnTriggerExit2D");
+        Assert.All(blocks, b => Assert.False(b.GetComponent<BoxCollider2D>().isTrigger));
     }
 
     [Theory]

@@ -42,7 +42,7 @@ public class LastBossTests : GameTest
             Assert.False(dr.enabled);
             EngineHost.Run(1.05f);
         }
-        Assert.True(dr.enabled);
+        Assert.True(dr.enabled && go.GetComponent<Animator>().GetBool("run"));
         EngineHost.Frame();
         Assert.True(Playing("IgorzeOST"));
         EngineHost.Run(2.9f);

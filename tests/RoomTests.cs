@@ -123,5 +123,11 @@ public class RoomTests : GameTest
         talker.UnBlockDialogue();
         talker.StartDialogue(7);
         Assert.False(field.gameObject.activeSelf);
+
+        var key = (TextMeshPro)Field(prompt.GetComponent<DialogueStartButton>(), "KeyText");
+        key.text = "";
+        prompt.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Touch(npc.GetComponent<Interactable>(), player);
+        Assert.Equal(("E", 1f), (key.text, prompt.transform.right.x));
     }
 }

@@ -40,7 +40,7 @@ namespace UnityEngine
             {
                 bool was = before.Contains(g);
                 if (!was && g.activeInHierarchy) g.Activate();
-                else if (was && !g.activeInHierarchy) g.Each<MonoBehaviour>(b => { if (b.enabled) b.Call("OnDisable"); });
+                else if (was && !g.activeInHierarchy) g.Each<MonoBehaviour>(b => b.Disable());
             }
         }
 

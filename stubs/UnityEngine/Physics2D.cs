@@ -103,7 +103,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
     }
 
     /// <summary>Host side: built by the caller for OnCollisionEnter2D, naming the other collider.</summary>
@@ -137,7 +136,7 @@ namespace UnityEngine
             return All().Select(c => (c, t: c.Bounds.Enter(origin, dir)))
                 .Where(h => h.t != null && h.t <= distance)
                 .OrderBy(h => h.t)
-                .Select(h => new RaycastHit2D { collider = h.c, distance = h.t.Value, point = origin + dir * h.t.Value })
+                .Select(h => new RaycastHit2D { collider = h.c, point = origin + dir * h.t.Value })
                 .ToArray();
         }
     }

@@ -25,11 +25,7 @@ namespace UnityEngine
         Material instance;
 
         /// <summary>Each renderer gets its own material copy.</summary>
-        public Material material
-        {
-            get => instance ??= new Material { shader = Shader.Find("Sprites/Default") };
-            set => instance = value;
-        }
+        public Material material => instance ??= new Material { shader = Shader.Find("Sprites/Default") };
     }
 
     public class LineRenderer : Component
