@@ -83,10 +83,11 @@ public class AudioManager : MonoBehaviour
         AudioSource audio;
         if (AudioSourceName.TryGetValue(name, out audio))
         {
-            // The unscaled volume is stored before scaling, so it can be restored.
-            float volume = audio.volume;
+            // The unscaled volume is stored before scaling, so it can be restored; a replay takes
+            // it from the entry the source already has.
+            float volume = SoundsEndEventList.Find(s => s.audioSource == audio)?.volume ?? audio.volume;
             audio.Play();
-            audio.volume *= name.Contains("OST") ? SettingsPanel.MusicVolume : SettingsPanel.SFXVolume;
+            audio.volume = volume * (name.Contains("OST") ? SettingsPanel.MusicVolume : SettingsPanel.SFXVolume);
             // Replaying a sound that is still playing adds a second entry for the same source.
             SoundsEndEventList.Add(new OnSoundEndEventData { name = name, audioSource = audio, OnSoundEnd = onEnd, volume = volume });
         }

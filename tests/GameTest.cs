@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
         UnityEngine.Random.InitState(1);
         typeof(OsiagnieciaPanel).GetField("Osiagniecia", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(SettingsPanel).GetProperty("MusicVolume").SetValue(null, 0.6f);
-        typeof(SettingsPanel).GetProperty("SFXVolume").SetValue(null, 1f);
+        typeof(SettingsPanel).GetProperty("SFXVolume").SetValue(null, 0.5f);
     }
 
     public void Dispose()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class QuestTests : GameTest
@@ -82,6 +83,7 @@ public class QuestTests : GameTest
     [Fact]
     public void LanbeZaTakesTheBubaDropsTheSignAndGivesStalowaBuba()
     {
+        Make<Save>();
         var sign = Sign();
         var lanbeZa = LanbeZa();
         var talker = lanbeZa.GetComponent<DialogueManager>();
@@ -90,7 +92,8 @@ public class QuestTests : GameTest
         talker.StartDialogue(0);
         Finish("NIE");
         Assert.Equal(new[] { 0, 2 }, ended);
-        Assert.Equal(3, talker.GetNextDialogueID());
+        Application.Quit();
+        Assert.Contains("\"LanbeZaDialogueIndex\":3", SavedText("GameData.json"));
 
         talker.StartDialogue(3);
         Finish("BUBAPAPA");
@@ -121,14 +124,15 @@ public class QuestTests : GameTest
         Player();
         DialogueUI();
         var again = LanbeZa();
-        Assert.Equal(new Vector3(30, 0), again.transform.position);
-        Assert.Equal(GameData.Instance.LanbeZaDialogueIndex, again.GetComponent<DialogueManager>().GetNextDialogueID());
+        Assert.Equal((new Vector3(30, 0), 5), (again.transform.position, again.GetComponent<DialogueManager>().GetNextDialogueID()));
     }
 
     [Fact]
     public void TheSignBreaksTheWallAndTalksAsItBreaks()
     {
+        Make<Save>();
         var sign = Sign();
+        LanbeZa();
         var talker = sign.GetComponent<DialogueManager>();
         var renderer = sign.GetComponent<SpriteRenderer>();
         var sprites = new[] { "NiszczonySprite1", "NiszczonySprite2", "NiszczonySprite3" };
@@ -166,6 +170,10 @@ public class QuestTests : GameTest
         Assert.True(destroyed);
         Assert.True(sign == null);
         Assert.Single(Named("Pozostalosci"));
+        SceneManager.LoadScene("Game");
+        EngineHost.Frame();
+        Application.Quit();
+        Assert.Contains("\"LanbeZaDialogueIndex\":5", SavedText("GameData.json"));
     }
 
     [Fact]

@@ -8,18 +8,20 @@ public class SoundTests : GameTest
     public void SoundsPlayScaledAndCallBackOnceWhenDone()
     {
         var audio = Audio("NormalOST", "hit");
-        Source("hit").volume = 0.5f;
+        Source("NormalOST").volume = 0.8f;
         int ends = 0;
         audio.PlaySound("NormalOST");
         audio.PlaySound("hit", () => ends++);
-        Assert.Equal(0.6f, Source("NormalOST").volume, 3);
-        Assert.Equal(0.5f, Source("hit").volume, 3);
+        Assert.Equal(0.5f, Source("hit").volume);
+        Assert.Equal(0.48f, Source("NormalOST").volume, 3);
+        EngineHost.Run(0.5f);
+        audio.PlaySound("NormalOST");
+        Assert.Equal(0.48f, Source("NormalOST").volume, 3);
 
         EngineHost.Run(1.2f);
-        Assert.False(Playing("hit"));
+        Assert.False(Playing("hit") || Playing("NormalOST"));
         Assert.Equal(1, ends);
-        Assert.Equal(1f, Source("NormalOST").volume);
-        Assert.Equal(0.5f, Source("hit").volume);
+        Assert.Equal((0.8f, 1f), (Source("NormalOST").volume, Source("hit").volume));
     }
 
     [Fact]
