@@ -30,6 +30,9 @@ public class BossTests : GameTest
 
     static A Atack(MistrzowskiCeglanyObronca boss) => (A)Field(boss, "atack");
 
+    /// <summary>Seeds Random with the first seed whose draws pass the check, so that the game's own choice gives the wanted attack.</summary>
+    static void Seed(System.Func<bool> draws) => Random.InitState(Enumerable.Range(0, 99).First(s => { Random.InitState(s); return draws(); }));
+
     [Fact]
     public void MistrzChainsItsAttacks()
     {
@@ -51,6 +54,7 @@ public class BossTests : GameTest
     public void MistrzThrowsTheSwordPushesItAndTakesItBack()
     {
         Achievements("Ceglana paranoia");
+        Seed(() => Random.Range(1, 3) == 1 && Random.Range(1, 3) == 2);
         var (boss, animations) = Mistrz();
         var inArm = (GameObject)Field(boss, "InArmSword");
         var ground = new GameObject("Ground") { tag = "Ground" };
@@ -67,8 +71,8 @@ public class BossTests : GameTest
         EngineHost.Frame();
         Assert.Equal(stopped, sword.position.x);
 
-        EngineHost.SetField(boss, "atack", A.FirstPattern);
-        while (Atack(boss) != A.SwordPush) animations.OnAtackEnd();
+        animations.OnAtackEnd();
+        Assert.Equal(A.SwordPush, Atack(boss));
         EngineHost.Run(2);
         Assert.True(boss.GetComponent<Animator>().GetBool("SwordPush"));
         animations.OnSwordPush();
@@ -82,8 +86,10 @@ public class BossTests : GameTest
 
         animations.OnThrowBrick();
         animations.OnThrowSword();
-        EngineHost.SetField(boss, "atack", A.SwordThorw);
-        while (Atack(boss) != A.SwordGoing) animations.OnAtackEnd();
+        Seed(() => Random.Range(1, 3) == 2 && Random.Range(1, 3) == 2);
+        animations.OnAtackEnd();
+        animations.OnAtackEnd();
+        Assert.Equal(A.SwordGoing, Atack(boss));
         EngineHost.Run(1);
         Assert.True(inArm.activeSelf);
         Assert.Empty(Named("Sword"));
@@ -138,9 +144,9 @@ public class BossTests : GameTest
         EngineHost.Frame();
         Assert.True(intro == null);
 
-        Random.InitState(Enumerable.Range(0, 99).First(seed => { Random.InitState(seed); return Random.Range(1, 4) == 1; }));
+        Seed(() => Random.Range(1, 4) == 1);
         var rb = wiera.GetComponent<Rigidbody2D>();
-        for (int i = 0; i < 600 && rb.velocity.y <= 0; i++) EngineHost.Frame();
+        Until(() => rb.velocity.y > 0, () => EngineHost.Frame(), "no leap");
         Assert.Equal(-10f, rb.velocity.x, 3);
         rb.constraints = RigidbodyConstraints2D.FreezeRotation;
         EngineHost.Run(0.3f);

@@ -87,7 +87,7 @@ public class FightTests : GameTest
         EngineHost.Run(2.1f);
         Assert.Single(attacks);
         Assert.Equal(-1f, boss.transform.right.x, 3);
-        while (attacks.Count < 12) animations.OnAtackEnd();
+        Until(() => attacks.Count == 12, animations.OnAtackEnd, "fewer than 12 attacks");
         Assert.All(attacks.Zip(attacks.Skip(1)), pair => Assert.NotEqual(pair.First, pair.Second));
         Assert.Equal(3, attacks.Distinct().Count());
         Assert.True(anim.GetBool("Atack") && anim.GetBool("Dash"));
@@ -112,7 +112,7 @@ public class FightTests : GameTest
         Assert.Equal(4, PlayerHealth.Instance.GetHP());
 
         boss.transform.position = new Vector3(5, 0);
-        while ((CeglanyObronca.AtackType)Field(boss, "Atack") != CeglanyObronca.AtackType.JumpAtack) animations.OnAtackEnd();
+        Until(() => (CeglanyObronca.AtackType)Field(boss, "Atack") == CeglanyObronca.AtackType.JumpAtack, animations.OnAtackEnd, "no jump attack");
         anim.ResetTrigger("Atack");
         for (int i = 0; i < 300 && !anim.GetBool("Atack"); i++) EngineHost.Frame();
         Assert.True(anim.GetBool("Atack"));

@@ -94,6 +94,16 @@ public abstract class GameTest : IDisposable
         throw new MissingFieldException(name);
     }
 
+    /// <summary>Repeats the step until done, failing with the message after 300 tries.</summary>
+    protected static void Until(Func<bool> done, Action step, string what)
+    {
+        for (int i = 0; !done(); i++)
+        {
+            Assert.True(i < 300, what);
+            step();
+        }
+    }
+
     /// <summary>Presses a key for one frame, then lets it go.</summary>
     protected static void Press(KeyCode key)
     {
@@ -231,7 +241,7 @@ public abstract class GameTest : IDisposable
             {
                 var log = ((Dialogue)Field(field, "AcctualDialogue")).Content[(int)Field(field, "AcctualText")];
                 int want = log.Options.Options.FindIndex(o => o.OptionKey == answer);
-                while ((int)Field(field, "AcctualChossenOption") != want) Press(KeyCode.S);
+                Until(() => (int)Field(field, "AcctualChossenOption") == want, () => Press(KeyCode.S), "no option " + answer);
                 Press(KeyCode.E);
             }
             else if ((bool)Field(field, "WaitingForConfrim")) Press(KeyCode.E);

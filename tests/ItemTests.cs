@@ -110,20 +110,31 @@ public class ItemTests : GameTest
     [Fact]
     public void SecretDoorOpensWithTheKeyAndStaysOpen()
     {
-        Make<Save>();
-        SzemraneDzwi Door()
+        SzemraneDzwi Door(bool reload)
         {
+            if (reload)
+            {
+                Save.SaveFile();
+                EngineHost.End();
+                GameData.Instance = new GameData();
+                Audio();
+                Player();
+                DialogueUI();
+            }
+            Make<Save>();
             var (go, talker) = Npc(Say(0, "zamkniete"), Ask(1, "TAK", "NIE"));
             var door = Add<SzemraneDzwi>(go, "dialogueManager", talker, "anim", go.AddComponent<Animator>());
             go.SetActive(true);
+            Make<LoadGameData>();
+            EngineHost.Frame();
             return door;
         }
-        var door = Door();
-        Make<LoadGameData>();
-        EngineHost.Frame();
-        var talker = door.GetComponent<DialogueManager>();
+        var talker = Door(false).GetComponent<DialogueManager>();
         Assert.Equal(0, talker.GetNextDialogueID());
         Pickable(Item.MazowszeKey, main: false).PickUpItem();
+        Assert.Equal(1, talker.GetNextDialogueID());
+        var door = Door(true);
+        talker = door.GetComponent<DialogueManager>();
         Assert.Equal(1, talker.GetNextDialogueID());
         talker.StartDialogue(1);
         Finish("TAK");
@@ -131,16 +142,7 @@ public class ItemTests : GameTest
         door.OnAnimationEnd();
         EngineHost.Frame();
         Assert.True(door == null);
-
-        Save.SaveFile();
-        EngineHost.End();
-        GameData.Instance = new GameData();
-        Audio();
-        Make<Save>();
-        door = Door();
-        Make<LoadGameData>();
-        EngineHost.Frame();
-        Assert.True(door == null);
+        Assert.True(Door(true) == null);
     }
 
     [Fact]

@@ -6,7 +6,7 @@ public class LoadGameTests : GameTest
     [Fact]
     public void GameSceneStartRestoresTheSave()
     {
-        GameData.Instance = new GameData { OnLoadPlayerPosition = new Vector2(20, 1), SuperCegla = false, IsSzemranePomieszczenieOpen = true };
+        GameData.Instance = new GameData { OnLoadPlayerPosition = new Vector2(20, 1), SuperCegla = false };
         Audio("NormalOST");
         var player = Player();
         var cam = CameraRig();
@@ -15,9 +15,6 @@ public class LoadGameTests : GameTest
         Make<Dzwignia>("anim", lever);
         var brick = Make<Animator>();
         Make<CeglaWCeglojemniku>("anim", brick);
-        var doorObject = Obj("Door");
-        var door = Add<SzemraneDzwi>(doorObject, "dialogueManager", Talker(doorObject, Say(0, "zamkniete")), "anim", Make<Animator>());
-        doorObject.SetActive(true);
         Make<LoadGameData>();
 
         EngineHost.Frame();
@@ -25,7 +22,6 @@ public class LoadGameTests : GameTest
         Assert.Equal(new Vector3(20, 1), player.transform.position);
         Assert.True(lever.GetBool("Przelacz"));
         Assert.True(brick.GetBool("Wygas"));
-        Assert.True(door == null);
 
         Touch(room, player);
         Assert.Equal(new Vector3(20, 0), cam.transform.position);

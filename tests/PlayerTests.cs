@@ -46,11 +46,12 @@ public class PlayerTests : GameTest
     [Fact]
     public void WalkingRampsToFiveTurnsAndSlowsToAStop()
     {
+        var anim = player.GetComponent<Animator>();
         Hold(KeyCode.D, 0.4f);
-        Assert.Equal(5f, Rb.velocity.x);
+        Assert.Equal((5f, true), (Rb.velocity.x, anim.GetBool("Move")));
         Assert.Equal(1f, player.transform.right.x, 3);
         EngineHost.Run(0.4f);
-        Assert.Equal(0f, Rb.velocity.x);
+        Assert.Equal((0f, false), (Rb.velocity.x, anim.GetBool("Move")));
         Hold(KeyCode.A, 0.4f);
         Assert.Equal(-5f, Rb.velocity.x);
         Assert.Equal(-1f, player.transform.right.x, 3);
@@ -65,7 +66,13 @@ public class PlayerTests : GameTest
         Press(KeyCode.Space);
         Assert.True(Rb.velocity.y < 0);
 
+        var zone = Floor();
+        zone.GetComponent<BoxCollider2D>().isTrigger = true;
+        Touch(ground, zone);
+        Touch(ground, zone, "OnTriggerStay2D");
+        Assert.False(ground.OnGround);
         Touch(ground, floor);
+        Touch(ground, zone, "OnTriggerExit2D");
         Assert.True(ground.OnGround);
         Input.Press(KeyCode.Space);
         EngineHost.Frame();
@@ -222,6 +229,7 @@ public class PlayerTests : GameTest
         EngineHost.Frame();
         Assert.True(player.GetComponent<Animator>().GetBool("Parry"));
         Health.OnTakeDamage(1, projectile.gameObject);
+        Health.OnTakeDamage(1, player, false);
         EngineHost.Frame();
         Assert.Equal(5, Health.GetHP());
         Assert.True(projectile == null);
@@ -308,16 +316,6 @@ public class PlayerTests : GameTest
         Health.OnTakeDamage(1, player);
         EngineHost.Frame();
         Assert.Equal("Death", SceneManager.GetActiveScene().name);
-    }
-
-    [Fact]
-    public void MoveBoolFollowsMovement()
-    {
-        var anim = player.GetComponent<Animator>();
-        Hold(KeyCode.D, 0.2f);
-        Assert.True(anim.GetBool("Move"));
-        EngineHost.Run(0.5f);
-        Assert.False(anim.GetBool("Move"));
     }
 
     [Fact]

@@ -74,6 +74,7 @@ public class ScreenTests : GameTest
     public void PauseStopsTimeUntilClosed()
     {
         Audio();
+        Make<Save>();
         var panel = new GameObject("Panel");
         panel.SetActive(false);
         var pause = Make<PausePanel>("panel", panel);
@@ -86,6 +87,8 @@ public class ScreenTests : GameTest
 
         EngineHost.Focus(false);
         Assert.True(panel.activeSelf);
+        pause.WyjdzZGry();
+        Assert.True(Application.hasQuit && SavedText("GameData.json").Length > 0);
         pause.MainMenu();
         Assert.Equal(1f, Time.timeScale);
         EngineHost.Frame();
