@@ -114,8 +114,7 @@ public class FightTests : GameTest
         boss.transform.position = new Vector3(5, 0);
         Until(() => (CeglanyObronca.AtackType)Field(boss, "Atack") == CeglanyObronca.AtackType.JumpAtack, animations.OnAtackEnd, "no jump attack");
         anim.ResetTrigger("Atack");
-        for (int i = 0; i < 300 && !anim.GetBool("Atack"); i++) EngineHost.Frame();
-        Assert.True(anim.GetBool("Atack"));
+        Until(() => anim.GetBool("Atack"), () => EngineHost.Frame(), "no jump attack landing");
         Assert.True(Vector3.Distance(new Vector3(1, 5), boss.transform.position) <= 0.31f);
 
         boss.OnTakeDamage(10, player);
