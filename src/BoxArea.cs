@@ -21,7 +21,7 @@ public class BoxArea : MonoBehaviour
     {
         boxCollider = GetComponent<BoxCollider2D>();
         boxCollider.isTrigger = true;
-        // Instances are added but never removed, so the list keeps destroyed areas.
+        // Instances are added here and removed in OnDestroy, so the list holds live areas only.
         boxAreas.Add(this);
 
         Box = boxCollider.ToBox();
@@ -87,5 +87,10 @@ public class BoxArea : MonoBehaviour
     private void PlayerExitArea()
     {
         WaitingForCamera = true;
+    }
+
+    private void OnDestroy()
+    {
+        boxAreas.Remove(this);
     }
 }

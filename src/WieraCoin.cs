@@ -25,9 +25,11 @@ public class WieraCoin : Projectile
 
     private void WieraCoin_Inflacja()
     {
-        // The copy runs its own Awake and subscribes too; Instantiate copies the whole object
-        // state.
+        // The copy runs its own Awake and subscribes too; Instantiate copies only the serialised
+        // fields, so the copy is put in the falling phase before it is thrown.
         GameObject coin = Instantiate(gameObject);
+        coin.GetComponent<WieraCoin>().FirstPhase = false;
+        coin.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
         coin.GetComponent<Rigidbody2D>().velocity = new Vector2(UnityEngine.Random.Range(-3f, 3f), 6);
     }
     protected override void FixedUpdate()

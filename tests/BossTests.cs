@@ -186,6 +186,7 @@ public class BossTests : GameTest
         Assert.Equal(6f, coins[3].GetComponent<Rigidbody2D>().velocity.y);
         wiera.ShootCoin(high);
         EngineHost.Frame();
+        Assert.True(coins[3].transform.position.y > 1);
         Assert.Equal(3, PlayerHealth.Instance.GetHP());
         Assert.Equal(3, Named("Coin").Count);
         EngineHost.Run(1.5f);

@@ -39,6 +39,14 @@ public class RoomTests : GameTest
         Touch(first, player);
         EngineHost.Frame();
         Assert.False(tree.activeSelf);
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+        EngineHost.Frame();
+        Player();
+        CameraRig();
+        var again = Room(0, 0, 20, 10);
+        EngineHost.Frame();
+        Assert.Same(again, BoxArea.FindBoxAreaWithID(0));
     }
 
     [Fact]
