@@ -146,8 +146,8 @@ public class CeglanyObronca : Boss
         rb.gravityScale = 0;
         rb.constraints = RigidbodyConstraints2D.FreezePosition | RigidbodyConstraints2D.FreezeRotation;
         float direction = PlayerMovment.Instance.transform.position.x-transform.position.x;
-        // Sign of the x offset; if the player is at exactly the same x this divides zero by zero.
-        float normalDirection = direction / Mathf.Abs(direction);
+        // Sign of the x offset; a player at exactly the same x counts as to the right.
+        float normalDirection = direction >= 0 ? 1 : -1;
         // Targets 1 unit to the near side of the player and 5 above.
         JumpAtackTargetPosition = PlayerMovment.Instance.transform.position + new Vector3(-normalDirection, 5);
         Jumping = true;

@@ -17,6 +17,7 @@ public class Ceglostatua : Enemy
     public override void OnPlayerExitRange()
     {
         atacking = false;
+        ToAtackTimer = 0;
     }
 
     public override void Trigger()

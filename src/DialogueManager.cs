@@ -36,9 +36,8 @@ public class DialogueManager : Interactable
     {
         if (!CanStartDialogue(id)) return;
         isDialogueActive = true;
-        // dialogueList is indexed by id, while the check matches by the id field; both need to
-        // agree.
-        DialogueField.StartDialogue(dialogueList[id], () => DialogueEnd(id), (string OptionKey) => OptionChossen(id, OptionKey));
+        // The dialogue is found by its id field, as the check matches it.
+        DialogueField.StartDialogue(dialogueList.Find(dialogue => dialogue.id == id), () => DialogueEnd(id), (string OptionKey) => OptionChossen(id, OptionKey));
         OnAnyDialogueStart?.Invoke(this, id);
         OnDialogueStart?.Invoke(id);
     }

@@ -12,6 +12,7 @@ public class HitableObject : MonoBehaviour
         GameObject HitImageObject = new GameObject();
         HitImageObject.transform.position = transform.position;
         HitImageObject.transform.rotation = transform.rotation;
+        HitImageObject.transform.localScale = transform.lossyScale;
         HitImageObject.AddComponent<TakeDamageAnimationObject>().SetUp(OnHitColor);
 
         if (TryGetComponent(out SpriteRenderer ownRenderer))

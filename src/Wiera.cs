@@ -58,8 +58,10 @@ public class Wiera : Boss
         HandleAirAtack();
         HandleSuperShoot();
         HandleCoinShooting();
-        // Starts an air attack on demand, outside the random attack cycle.
+        // In the editor only, T starts an air attack on demand, outside the random attack cycle.
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.T)) StartAirAtack();
+#endif
     }
     protected override void EndCoolOff()
     {
@@ -119,9 +121,8 @@ public class Wiera : Boss
                 if (UnityEngine.Random.Range(1, 3) == 1)
                 {
                     float diff = PlayerMovment.Instance.transform.position.x - transform.position.x;
-                    // diff / |diff| gives the sign, ±1. If the player is exactly level in x this
-                    // is 0/0, NaN.
-                    int direction = Mathf.RoundToInt(diff / Mathf.Abs(diff));
+                    // The sign of diff, ±1; a player exactly level in x counts as to the right.
+                    int direction = diff >= 0 ? 1 : -1;
                     transform.position += Vector3.right * direction;
                     AirAtacksLeft = 3;
                 }
@@ -145,7 +146,7 @@ public class Wiera : Boss
     {
         GooingToAirAtack = true;
         float diff = PlayerMovment.Instance.transform.position.x - transform.position.x;
-        int direction = Mathf.RoundToInt(diff / Mathf.Abs(diff));
+        int direction = diff >= 0 ? 1 : -1;
         // Resets the velocity so the leap force starts from the same state every time.
         rb.velocity = new Vector2(0, 1);
         rb.AddForce(new Vector2(500 * direction, 500));     
