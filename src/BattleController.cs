@@ -92,10 +92,14 @@ public class BattleController : MonoBehaviour
 
         if(!isSojer && !isIgor)
         {
-            // The victory jingle chains into normal music via its end callback.
+            // The victory jingle chains into normal music via its end callback, unless a new
+            // fight has started and stopped it.
             AudioManager.instance.PlaySound("BossFightEnd", delegate
             {
-                AudioManager.instance.PlaySound("NormalOST");
+                if (!BossFightActive)
+                {
+                    AudioManager.instance.PlaySound("NormalOST");
+                }
             });
         }
         OnBossFightEnd?.Invoke();
