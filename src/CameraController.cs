@@ -79,9 +79,9 @@ public class CameraController : MonoBehaviour
         Player = GameObject.FindGameObjectWithTag("Player").transform;  
         // Orthographic size is half the view height, so size 5 gives a height of 10 and a width of
         // 10 * 16/9 ≈ 17.8 for a fixed 16:9 aspect.
-        float a = GetComponent<Camera>().orthographicSize * 2;
-        float b = 16f/9f;
-        CameraSize = new Vector2(a * b, a);
+        float Height = GetComponent<Camera>().orthographicSize * 2;
+        float AspectRatio = 16f/9f;
+        CameraSize = new Vector2(Height * AspectRatio, Height);
     }
 
     private void Update()
@@ -97,10 +97,10 @@ public class CameraController : MonoBehaviour
 
         // z of -10 keeps the camera in front of the 2D scene; the target itself stays on the
         // player's plane.
-        Vector3 cam = new Vector3(0, 0, -10);
+        Vector3 CameraOffset = new Vector3(0, 0, -10);
         // Lerp by deltaTime * speed eases toward the target: at 60 fps each frame covers about 8%
         // of the remaining distance.
-        transform.position = Vector3.Lerp(transform.position, TargetPosition + cam, Time.deltaTime * CameraSpeed);
+        transform.position = Vector3.Lerp(transform.position, TargetPosition + CameraOffset, Time.deltaTime * CameraSpeed);
     }
     public Box GetCameraBox()
     {

@@ -53,9 +53,9 @@ public class DuchMazowieckiegoZnaku : Boss
         // side is used unchecked.
         if(Random.Range(1, 3) == 1)
         {
-            Box box1 = GetComponent<BoxCollider2D>().ToBox();
-            box1.position = position1;
-            if (box1.IsInside(BattleArena))
+            Box box = GetComponent<BoxCollider2D>().ToBox();
+            box.position = position1;
+            if (box.IsInside(BattleArena))
             {
                 return position1;
             }
@@ -63,9 +63,9 @@ public class DuchMazowieckiegoZnaku : Boss
         }
         else
         {
-            Box box1 = GetComponent<BoxCollider2D>().ToBox();
-            box1.position = position2;
-            if (box1.IsInside(BattleArena))
+            Box box = GetComponent<BoxCollider2D>().ToBox();
+            box.position = position2;
+            if (box.IsInside(BattleArena))
             {
                 return position2;
             }

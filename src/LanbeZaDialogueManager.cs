@@ -74,8 +74,8 @@ public class LanbeZaDialogueManager : MonoBehaviour
                                 // dialogue is unblocked again.
                                 dialogueManager.SetNextDialogueID(4);
                                 dialogueManager.UnBlockDialogue();
-                                OnDialogueEnd = (int a) => {
-                                    if (a == 4)
+                                OnDialogueEnd = (int id) => {
+                                    if (id == 4)
                                     {
                                         PlayerAtack.Instance.GainBuba();
                                         GetComponent<LanbeZaMovment>().ChangePlace();
@@ -103,7 +103,7 @@ public class LanbeZaDialogueManager : MonoBehaviour
                 break;
             default:
                 // Other dialogues clear any pending follow-up.
-                OnDialogueEnd = (int a) => { };
+                OnDialogueEnd = (int id) => { };
                 break;
         }
     }

@@ -52,9 +52,9 @@ public class LanbeZaMovment : MonoBehaviour
 
     private void TeleportationVisual(Action OnEnd)
     {
-        var a = Instantiate(ExplodionPrefab).GetComponent<CodeExplodion>();
-        a.transform.position = transform.position;
-        a.SetOnEndAction(OnEnd);
+        var explodion = Instantiate(ExplodionPrefab).GetComponent<CodeExplodion>();
+        explodion.transform.position = transform.position;
+        explodion.SetOnEndAction(OnEnd);
     }
 
     private void OnDestroy()

@@ -10,7 +10,7 @@ public class PlayerSzemraneTechniki : MonoBehaviour
     [SerializeField] private GameObject VisualEffect;
 
     private const float ResetTime = 0.6f;
-    private float LastHitTime = 0;
+    private float TimeSinceLastHit = 0;
     private int hits = 0;
 
     private void Start()
@@ -23,22 +23,22 @@ public class PlayerSzemraneTechniki : MonoBehaviour
     private void Update()
     {
         // The timer runs up without limit; only comparisons with ResetTime matter.
-        LastHitTime += Time.deltaTime;
+        TimeSinceLastHit += Time.deltaTime;
     }
 
     private void Instance_OnNormalAtack()
     {
         // Attacks more than 0.6 s apart restart the count at 1; closer attacks extend the combo.
-        if (LastHitTime > ResetTime)
+        if (TimeSinceLastHit > ResetTime)
         {
             hits = 1;
-            LastHitTime = 0;
+            TimeSinceLastHit = 0;
 
         }
         else
         {
             hits++;
-            LastHitTime = 0;
+            TimeSinceLastHit = 0;
         }
     }
 
@@ -46,10 +46,10 @@ public class PlayerSzemraneTechniki : MonoBehaviour
     {
         // Two or more quick attacks followed by a parry within 0.6 s of the last attack trigger
         // the slash; the combo is then consumed.
-        if (hits >= 2 && GameData.Instance.items.Contains(Item.SzemraneTechniki) && LastHitTime <= ResetTime)
+        if (hits >= 2 && GameData.Instance.items.Contains(Item.SzemraneTechniki) && TimeSinceLastHit <= ResetTime)
         {
             hits = 0;
-            LastHitTime = 0;
+            TimeSinceLastHit = 0;
             Slash();
         }
     }

@@ -42,12 +42,12 @@ public class SettingsPanel : MonoBehaviour
         MusicSlider.value = MusicVolume;
         SFXSlider.value = SFXVolume;
         // The argument is ignored; the slider's current value is read instead.
-        MusicSlider.onValueChanged.AddListener((a) =>
+        MusicSlider.onValueChanged.AddListener((value) =>
         {
             MusicVolume = MusicSlider.value;
             AudioManager.instance.UpdateVolume();
         });
-        SFXSlider.onValueChanged.AddListener((a) =>
+        SFXSlider.onValueChanged.AddListener((value) =>
         {
             SFXVolume = SFXSlider.value;
             AudioManager.instance.UpdateVolume();
