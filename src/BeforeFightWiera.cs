@@ -16,8 +16,8 @@ public class BeforeFightWiera : MonoBehaviour
     /// </summary>
     public void OnAnimationEnd()
     {
-        var obj = Instantiate(WieraPrefab, transform.parent);
-        obj.transform.position = transform.position;
+        var wiera = Instantiate(WieraPrefab, transform.parent);
+        wiera.transform.position = transform.position;
         Destroy(gameObject);
     }
 }

@@ -17,15 +17,15 @@ public class CeglanyObroncaAnimations : MonoBehaviour
         anim.SetTrigger("Atack");
     }
 
-    private void MainObject_StartAtack(CeglanyObronca.AtackType obj)
+    private void MainObject_StartAtack(CeglanyObronca.AtackType atack)
     {
         // JumpAtack has no trigger here; its animation starts from the JumpAtackSlash event on
         // landing.
-        if (obj == CeglanyObronca.AtackType.NormalAtack)
+        if (atack == CeglanyObronca.AtackType.NormalAtack)
         {
             anim.SetTrigger("Atack");
         }
-        else if(obj == CeglanyObronca.AtackType.DashAtack)
+        else if(atack == CeglanyObronca.AtackType.DashAtack)
         {
             anim.SetTrigger("Dash");
         }

@@ -25,9 +25,9 @@ public class CyckiNaScianie : MonoBehaviour
         PickableItem.OnItemPickUp += PickableItem_OnItemPickUp;
     }
 
-    private void PickableItem_OnItemPickUp(Item obj)
+    private void PickableItem_OnItemPickUp(Item PickedItem)
     {
-        if(obj == Item.Farba)
+        if(PickedItem == Item.Farba)
         {
             dialogueManager.SetNextDialogueID(1);
         }

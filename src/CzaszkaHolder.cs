@@ -26,10 +26,10 @@ public class CzaszkaHolder : MonoBehaviour
         }
     }
 
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
         // Ending dialogue 0 keeps it as the repeating dialogue until the skull is picked up.
-        if (obj == 0)
+        if (DialogueId == 0)
         {
             dialogueManager.SetNextDialogueID(0);
         }
@@ -48,9 +48,9 @@ public class CzaszkaHolder : MonoBehaviour
         }
     }
 
-    private void PickableItem_OnNotMainItemPickUp(Item obj)
+    private void PickableItem_OnNotMainItemPickUp(Item PickedItem)
     {
-        if (obj == Item.Czaszka)
+        if (PickedItem == Item.Czaszka)
         {
             dialogueManager.SetNextDialogueID(1);
         }

@@ -12,9 +12,9 @@ public class DamianBlocker : MonoBehaviour
         }
     }
 
-    private void PickableItem_OnMainItemPickUp(Item obj)
+    private void PickableItem_OnMainItemPickUp(Item PickedItem)
     {
-        if (obj == Item.StalowaBuba)
+        if (PickedItem == Item.StalowaBuba)
         {
             Destroy(gameObject);
         }

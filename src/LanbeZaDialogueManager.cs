@@ -29,10 +29,10 @@ public class LanbeZaDialogueManager : MonoBehaviour
         dialogueManager.SetNextDialogueID(5);
     }
 
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
-        OnDialogueEnd?.Invoke(obj);
-        if (obj == 5)
+        OnDialogueEnd?.Invoke(DialogueId);
+        if (DialogueId == 5)
         {
             stalowaBuba.PickUpItem();
             GetComponent<LanbeZaMovment>().ChangePlace();
@@ -108,7 +108,7 @@ public class LanbeZaDialogueManager : MonoBehaviour
         }
     }
 
-    private void DialogueManager_OnDialogueStart(int obj)
+    private void DialogueManager_OnDialogueStart(int DialogueId)
     {
         TurnToPlayer();
     }

@@ -49,9 +49,9 @@ public class Laura : MonoBehaviour
     {
         dialogueManager.OnDialogueEnd += DialogueManager_OnDialogueEnd;
     }
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
-        if (obj == 0)
+        if (DialogueId == 0)
         {
             // A zero-damage non-parriable hit.
             PlayerHealth.Instance.OnTakeDamage(0, gameObject, false);

@@ -19,9 +19,9 @@ public class MCOAnimations : MonoBehaviour
         anim.SetTrigger("SwordPush");
     }
 
-    private void MainObject_StartAtack(MistrzowskiCeglanyObronca.AtackType obj)
+    private void MainObject_StartAtack(MistrzowskiCeglanyObronca.AtackType atack)
     {
-        switch(obj)
+        switch(atack)
         {
             case MistrzowskiCeglanyObronca.AtackType.FirstPattern:
                 anim.SetTrigger("FirstPattern");

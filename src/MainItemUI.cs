@@ -36,7 +36,7 @@ public class MainItemUI : MonoBehaviour
         }
     }
 
-    private void PickableItem_OnMainItemPickUp(Item obj)
+    private void PickableItem_OnMainItemPickUp(Item PickedItem)
     {
         // Cleared up front so a stale name or icon never shows; the description is left as it was.
         itemNameText.text = "";
@@ -44,7 +44,7 @@ public class MainItemUI : MonoBehaviour
         bool found = false;
         foreach (var item in itemDatas)
         {
-            if (item.item == obj)
+            if (item.item == PickedItem)
             {
                 itemNameText.text = item.name;
                 itemDescriptionText.text = item.description;

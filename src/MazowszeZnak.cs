@@ -49,14 +49,14 @@ public class MazowszeZnak : HealthObject
     /// <summary>
     /// Dialogue 0 breaks the wall and then keeps dialogue 4 as the one that repeats.
     /// </summary>
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
-        if (obj == 0)
+        if (DialogueId == 0)
         {
             anim.SetTrigger("NiszczMur");
             dialogueManager.SetNextDialogueID(4);
         }
-        if (obj == 4)
+        if (DialogueId == 4)
         {
             dialogueManager.SetNextDialogueID(4);
         }

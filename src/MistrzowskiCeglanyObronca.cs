@@ -74,10 +74,10 @@ public class MistrzowskiCeglanyObronca : Boss
             List<Collider2D> ObjectsInTheWay = new();
             SwordObject.GetComponent<BoxCollider2D>().OverlapCollider(new(), ObjectsInTheWay);
 
-            foreach (var obj in ObjectsInTheWay)
+            foreach (var col in ObjectsInTheWay)
             {
                 // Touching ground stops the sword, which stays where it landed.
-                if (obj.CompareTag("Ground"))
+                if (col.CompareTag("Ground"))
                 {
                     SwordThrowing = false;
                     break;

@@ -13,14 +13,14 @@ public class NotMainItemUI : MonoBehaviour
         PickableItem.OnNotMainItemPickUp += PickableItem_OnNotMainItemPickUp;
     }
 
-    private void PickableItem_OnNotMainItemPickUp(Item obj)
+    private void PickableItem_OnNotMainItemPickUp(Item PickedItem)
     {
         itemNameText.text = "";
         iconImage.color = new Color(0, 0, 0, 0);
         // The first entry matching the item wins.
         foreach (var item in icons)
         {
-            if (item.item == obj)
+            if (item.item == PickedItem)
             {
                 itemNameText.text = item.name;
                 iconImage.color = Color.white;

@@ -73,9 +73,9 @@ public class PlayerAnimations : MonoBehaviour
         anim.SetTrigger("EliminateLaura");
     }
 
-    private void PlayerMovment_Dashing(bool obj)
+    private void PlayerMovment_Dashing(bool dashing)
     {
-        DashTrial.SetActive(obj);
+        DashTrial.SetActive(dashing);
     }
 
     private void PlayerParry_OnAtackParried()
@@ -83,9 +83,9 @@ public class PlayerAnimations : MonoBehaviour
         Instantiate(ParryParticlePrefab).position = ParryParticlePoint.position;
     }
 
-    private void PlayerParry_ParryingChanged(bool obj)
+    private void PlayerParry_ParryingChanged(bool parrying)
     {
-        anim.SetBool("Parry", obj);
+        anim.SetBool("Parry", parrying);
     }
 
     private void Instance_OnGainBuba()

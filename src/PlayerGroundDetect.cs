@@ -29,9 +29,9 @@ public class PlayerGroundDetect : MonoBehaviour
         }
     }
 
-    private void PickableItem_OnMainItemPickUp(Item obj)
+    private void PickableItem_OnMainItemPickUp(Item PickedItem)
     {
-        if(obj == Item.PaznokciePawla)
+        if(PickedItem == Item.PaznokciePawla)
         {
             climbCollider.enabled = true;
         }

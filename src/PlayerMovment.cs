@@ -135,7 +135,7 @@ public class PlayerMovment : MonoBehaviour
         }
     }
 
-    private void PickableItem_OnMainItemPickUp(Item obj)
+    private void PickableItem_OnMainItemPickUp(Item PickedItem)
     {
 
         if (moveState == MoveState.Dashing)
@@ -178,7 +178,7 @@ public class PlayerMovment : MonoBehaviour
         moveState = MoveState.Dialogue;
     }
 
-    private void BoxArea_OnPlayerEnteredBoxArea(BoxArea obj, bool SavePositionOnEnter)
+    private void BoxArea_OnPlayerEnteredBoxArea(BoxArea boxArea, bool SavePositionOnEnter)
     {
         if (moveState == MoveState.Dashing)
         {

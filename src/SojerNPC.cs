@@ -11,10 +11,10 @@ public class SojerNPC : MonoBehaviour
         dialogueManager.OnDialogueEnd += DialogueManager_OnDialogueEnd;
     }
 
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
         // Only dialogue id 0 swaps the NPC for its fight form.
-        if (obj == 0)
+        if (DialogueId == 0)
         {
             NPCForm.SetActive(false);
             FightForm.SetActive(true);

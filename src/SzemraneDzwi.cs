@@ -32,9 +32,9 @@ public class SzemraneDzwi : MonoBehaviour
         }
     }
 
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
-        if(obj == 0)
+        if(DialogueId == 0)
         {
             dialogueManager.SetNextDialogueID(0);
         }
@@ -61,9 +61,9 @@ public class SzemraneDzwi : MonoBehaviour
         Destroy(gameObject);
     }
 
-    private void PickableItem_OnNotMainItemPickUp(Item obj)
+    private void PickableItem_OnNotMainItemPickUp(Item PickedItem)
     {
-        if(obj == Item.MazowszeKey)
+        if(PickedItem == Item.MazowszeKey)
         {
             dialogueManager.SetNextDialogueID(1);
         }

@@ -18,12 +18,12 @@ public class notatka : MonoBehaviour
         dialogueManager.OnDialogueStart += DialogueManager_OnDialogueStart;
     }
 
-    private void DialogueManager_OnDialogueStart(int obj)
+    private void DialogueManager_OnDialogueStart(int DialogueId)
     {
         AudioManager.instance.PlaySound("notatka");
     }
 
-    private void DialogueManager_OnDialogueEnd(int obj)
+    private void DialogueManager_OnDialogueEnd(int DialogueId)
     {
         // Rereading a note adds nothing, so each id is counted once; ids shared by two notes count
         // once in all.
