@@ -18,9 +18,8 @@ public static class Extentions
     {
         // Drawing the sprite with the text shader paints every opaque pixel in the renderer
         // colour, giving a flat silhouette.
-        Shader shader = Shader.Find("GUI/Text Shader");
         // Accessing material instantiates a per-renderer copy, so other sprites are unaffected.
-        spriteRenderer.material.shader = shader;
+        spriteRenderer.material.shader = Shader.Find("GUI/Text Shader");
     }
 
     public static void ToSolidColor(this SpriteRenderer spriteRenderer, Color color)
@@ -31,8 +30,7 @@ public static class Extentions
 
     public static void BackToNormalColor(this SpriteRenderer spriteRenderer)
     {
-        Shader shader = Shader.Find("Sprites/Default");
-        spriteRenderer.material.shader = shader;
+        spriteRenderer.material.shader = Shader.Find("Sprites/Default");
     }
 
     public static void BackToNormalColor(this SpriteRenderer spriteRenderer, Color color)

@@ -93,7 +93,7 @@ public class MistrzowskiCeglanyObronca : Boss
         {
             Vector2 JumpPos = (Vector2)SwordObject.position + SwordPushOffset;
             // Eases towards the spot offset from the sword. Within 0.1 units it raises SwordPush.
-            transform.position = Vector3.Lerp(transform.position, (Vector3)JumpPos, 4 * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, JumpPos, 4 * Time.deltaTime);
 
             var PosDifference = 0.1f;
             if(Vector3.Distance(transform.position, JumpPos) <= PosDifference)
@@ -121,10 +121,10 @@ public class MistrzowskiCeglanyObronca : Boss
         }
         if(SwordGoing && SwordObject != null)
         {
-            Vector2 JumpPos = (Vector2)SwordObject.position;
+            Vector2 JumpPos = SwordObject.position;
             // Moves to the sword. Within 1 unit it restores physics, takes the sword back in hand,
             // then either cools off or attacks again.
-            transform.position = Vector3.Lerp(transform.position, (Vector3)JumpPos, 8 * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, JumpPos, 8 * Time.deltaTime);
 
             var PosDifference = 1f;
             if (Vector3.Distance(transform.position, JumpPos) <= PosDifference)

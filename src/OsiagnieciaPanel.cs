@@ -108,7 +108,7 @@ public class OsiagnieciaPanel : MonoBehaviour
 
         // Percentage counts done entries against all of them and is truncated: 2 of 3 gives 66%.
         if(Osiagniecia.Count != 0)
-        UkonczonoTekst.text = $"Ukończono: {(int)((float)UkonczoneOsiagniecia / (float)Osiagniecia.Count * 100)}%";
+        UkonczonoTekst.text = $"Ukończono: {(int)((float)UkonczoneOsiagniecia / Osiagniecia.Count * 100)}%";
 
         StronyTekst.text = "1/" + Strony.Count.ToString();
     }

@@ -165,12 +165,10 @@ public class Wiera : Boss
         {
             SuperAtackTimer += Time.deltaTime;
 
-            // The charge reuses the coin launch interval, 0.7 s, as its duration.
-            float time = LunchCoinTime;
-            // Alpha rises by 1/time per second, so it climbs from 0.5 past full opacity over the
-            // charge.
-            PistolSprite.color += new Color(0, 0, 0, 1.0f / time * Time.deltaTime);
-            if (SuperAtackTimer >= time)
+            // The charge reuses the coin launch interval, 0.7 s, as its duration. Alpha rises by
+            // 1/LunchCoinTime per second, so it climbs from 0.5 past full opacity over the charge.
+            PistolSprite.color += new Color(0, 0, 0, 1.0f / LunchCoinTime * Time.deltaTime);
+            if (SuperAtackTimer >= LunchCoinTime)
             {
                 SuperShoot();
                 SuperAtacking = false;
