@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
+/// <summary>
+/// Types lines one letter at a time, waits for the interact key and optionally shows a choice menu;
+/// a single shared instance.
+/// </summary>
 public class DialogueField : MonoBehaviour
 {
-    /// <summary>
-    /// Types lines one letter at a time, waits for the interact key and optionally shows a choice
-    /// menu; a single shared instance.
-    /// </summary>
     private System.Action DialogueEnd;
     private System.Action<string> OptionChossen;
     public static DialogueField Instance { get; private set; }

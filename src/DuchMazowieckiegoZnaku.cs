@@ -268,7 +268,7 @@ public class DuchMazowieckiegoZnaku : Boss
 
     protected override void SetBattleCryEnd(out float BattleCryTime, System.Action EndBattleCry)
     {
-        // The reward is stored and called by OnBattleCryEnd when the animation ends.
+        // EndBattleCry is stored and called by OnBattleCryEnd when the animation ends.
         BattleCryTime = 5;
         this.EndBattleCry = EndBattleCry;
     }
