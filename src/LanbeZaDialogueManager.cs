@@ -74,8 +74,8 @@ public class LanbeZaDialogueManager : MonoBehaviour
                                 // dialogue is unblocked again.
                                 dialogueManager.SetNextDialogueID(4);
                                 dialogueManager.UnBlockDialogue();
-                                OnDialogueEnd = (int id) => {
-                                    if (id == 4)
+                                OnDialogueEnd = (int laterId) => {
+                                    if (laterId == 4)
                                     {
                                         PlayerAtack.Instance.GainBuba();
                                         GetComponent<LanbeZaMovment>().ChangePlace();
